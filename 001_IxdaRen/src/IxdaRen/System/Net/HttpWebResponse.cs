@@ -1,0 +1,48 @@
+using System;
+using App.Enumerating;
+using IxdaRen.GoodOldSockets.Internal;
+
+namespace IxdaRen.System.Net
+{
+	public class HttpWebResponse : 
+									WebResponse,
+		IWrappedObject,
+		IProxyMarker,
+		IDisposable,
+		global::System.Runtime.Serialization.ISerializable
+	{
+		internal HttpWebResponse()
+		{
+		}
+
+		/// <summary>
+		/// The explicit member routes to the protected override, so ISerializable callers reach the
+		/// wrapped response.
+		/// </summary>
+		void global::System.Runtime.Serialization.ISerializable.GetObjectData(global::System.Runtime.Serialization.SerializationInfo info, global::System.Runtime.Serialization.StreamingContext context) { GetObjectData(info, context); }
+		
+		/// <summary>
+		/// Nothing is disposed while BJ is null, as for an instance from the internal constructor
+		/// that was never assigned.
+		/// </summary>
+		void IDisposable.Dispose() { if (BJ != null) ((IDisposable)BJ).Dispose(); }
+		void IWrappedObject.A(Object value) { BJ = value; }
+		Object IWrappedObject.A() { return BJ; }
+
+        protected override void GetObjectData(global::System.Runtime.Serialization.SerializationInfo serializationInfo, global::System.Runtime.Serialization.StreamingContext streamingContext)
+        {
+            object[] args = { 
+                               serializationInfo, 
+                               streamingContext, 
+                           };
+			try {
+				TypeFactory.MethodCache[432].Invoke(BJ, args);
+			}
+			catch (global::System.Reflection.TargetInvocationException e) {
+				var inner = e.InnerException;
+				ExceptionTranslator.TranslateAndThrow(inner);
+				throw inner;
+			}
+        }
+    }
+}

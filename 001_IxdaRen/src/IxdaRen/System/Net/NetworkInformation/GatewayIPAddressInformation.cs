@@ -1,0 +1,24 @@
+using System;
+
+using App.Enumerating;
+using IxdaRen.GoodOldSockets.Internal;
+
+namespace IxdaRen.System.Net.NetworkInformation
+{
+	public class GatewayIPAddressInformation : 
+		IWrappedObject,
+		IProxyMarker
+	{
+		internal Object Handle;
+
+		/// <summary>
+		/// Leaves Handle null. The collection wrapper or IWrappedObject assigns it.
+		/// </summary>
+		internal GatewayIPAddressInformation()
+		{
+		}
+
+		void IWrappedObject.A(Object value) { Handle = value; }
+		Object IWrappedObject.A() { return Handle; }
+	}
+}
