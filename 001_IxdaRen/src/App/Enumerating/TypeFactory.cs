@@ -220,5 +220,63 @@ namespace App.Enumerating {
 
             return type.MakeByRefType();
         }
+
+        /// <summary>
+        /// Fills the table slots that the wrappers read and registers the factories that
+        /// ProxyEnumerator asks for. Runtime members are taken by typed reference.
+        /// </summary>
+        private static void B() {
+            Type[][] slots = new Type[8][];
+            for (int i = 0; i < slots.Length; i++) { slots[i] = new Type[i]; }
+            const BindingFlags instance = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+            WrapperTypes[8] = typeof(System.Net.Sockets.SocketException);
+            WrapperTypes[16] = typeof(System.Net.IPAddress);
+            WrapperTypes[26] = typeof(System.Net.WebException);
+            WrapperTypes[35] = typeof(System.Net.NetworkInformation.GatewayIPAddressInformation);
+            Type endPoint = typeof(System.Net.IPEndPoint);
+            Type gateways = typeof(System.Net.NetworkInformation.GatewayIPAddressInformationCollection);
+            Type addresses = typeof(System.Net.NetworkInformation.IPAddressCollection);
+
+            ConstructorCache[34] = endPoint.GetConstructorByParameters(FillTypeSlots(slots, WrapperTypes[16], typeof(int)));
+            ConstructorCache[36] = typeof(System.Net.IPHostEntry).GetConstructorByParameters(NoTypes);
+            ConstructorCache[37] = WrapperTypes[16].GetConstructorByParameters(FillTypeSlots(slots, typeof(long)));
+            ConstructorCache[40] = typeof(System.Net.CookieContainer).GetConstructorByParameters(NoTypes);
+
+            MethodCache[216] = WrapperTypes[8].FindMethod("get_" + nameof(System.Net.Sockets.SocketException.NativeErrorCode), instance, NoTypes);
+            MethodCache[308] = endPoint.FindMethod("get_" + nameof(System.Net.IPEndPoint.Address), instance, NoTypes);
+            MethodCache[311] = endPoint.FindMethod("get_" + nameof(System.Net.IPEndPoint.Port), instance, NoTypes);
+            MethodCache[330] = new Func<string, System.Net.IPAddress>(System.Net.IPAddress.Parse).Method;
+            MethodCache[340] = WrapperTypes[16].FindMethod("get_" + nameof(System.Net.IPAddress.AddressFamily), instance, NoTypes);
+            Type[] serialization = FillTypeSlots(slots, typeof(System.Runtime.Serialization.SerializationInfo), typeof(System.Runtime.Serialization.StreamingContext));
+            MethodCache[432] = typeof(System.Net.HttpWebResponse).GetMethodByParameters(nameof(System.Runtime.Serialization.ISerializable.GetObjectData), instance | BindingFlags.DeclaredOnly, serialization);
+            MethodCache[519] = typeof(System.Net.HttpWebRequest).GetMethodByParameters(nameof(System.Runtime.Serialization.ISerializable.GetObjectData), instance | BindingFlags.DeclaredOnly, serialization);
+            MethodCache[582] = WrapperTypes[26].FindMethod("get_" + nameof(System.Net.WebException.Response), instance, NoTypes);
+            MethodCache[583] = WrapperTypes[26].FindMethod("get_" + nameof(System.Net.WebException.Status), instance, NoTypes);
+
+            Type[] one = FillTypeSlots(slots, WrapperTypes[35]);
+            MethodCache[653] = gateways.GetMethodByParameters(nameof(ICollection<int>.Add), instance, one);
+            MethodCache[654] = gateways.GetMethodByParameters(nameof(ICollection<int>.Clear), instance, NoTypes);
+            MethodCache[655] = gateways.GetMethodByParameters(nameof(ICollection<int>.Contains), instance, one);
+            MethodCache[656] = gateways.GetMethodByParameters(nameof(ICollection<int>.CopyTo), instance, FillTypeSlots(slots, WrapperTypes[35].GetArrayType(), typeof(int)));
+            MethodCache[658] = gateways.GetMethodByParameters(nameof(ICollection<int>.Remove), instance, one);
+            MethodCache[659] = gateways.GetMethodByParameters("get_" + nameof(ICollection<int>.Count), instance, NoTypes);
+            MethodCache[660] = gateways.GetMethodByParameters("get_" + nameof(ICollection<int>.IsReadOnly), instance, NoTypes);
+
+            one = FillTypeSlots(slots, WrapperTypes[16]);
+            MethodCache[663] = addresses.GetMethodByParameters(nameof(ICollection<int>.Add), instance, one);
+            MethodCache[664] = addresses.GetMethodByParameters(nameof(ICollection<int>.Clear), instance, NoTypes);
+            MethodCache[665] = addresses.GetMethodByParameters(nameof(ICollection<int>.Contains), instance, one);
+            MethodCache[666] = addresses.GetMethodByParameters(nameof(ICollection<int>.CopyTo), instance, FillTypeSlots(slots, WrapperTypes[16].GetArrayType(), typeof(int)));
+            MethodCache[668] = addresses.GetMethodByParameters(nameof(ICollection<int>.Remove), instance, one);
+            MethodCache[669] = addresses.GetMethodByParameters("get_" + nameof(ICollection<int>.Count), instance, NoTypes);
+            MethodCache[670] = addresses.GetMethodByParameters("get_" + nameof(ICollection<int>.IsReadOnly), instance, NoTypes);
+
+            CreateIPAddress = NewIPAddress;
+            wrapperInfoByType.Add(typeof(IxdaRen.System.Net.IPAddress), new TypeDelegatePair(WrapperTypes[16], CreateIPAddress));
+            CreateGatewayAddressInformation = NewGatewayIPAddressInformation;
+            wrapperInfoByType.Add(typeof(IxdaRen.System.Net.NetworkInformation.GatewayIPAddressInformation), new TypeDelegatePair(WrapperTypes[35], CreateGatewayAddressInformation));
+            isReady = true;
+        }
     }
 }

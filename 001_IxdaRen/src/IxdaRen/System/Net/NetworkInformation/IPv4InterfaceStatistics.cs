@@ -1,0 +1,21 @@
+using System;
+
+using App.Enumerating;
+using IxdaRen.GoodOldSockets.Internal;
+
+namespace IxdaRen.System.Net.NetworkInformation
+{
+	public class IPv4InterfaceStatistics : 
+		IWrappedObject,
+		IProxyMarker
+	{
+		internal Object Handle;
+
+		internal IPv4InterfaceStatistics()
+		{
+		}
+
+		void IWrappedObject.A(Object value) { Handle = value; }
+		Object IWrappedObject.A() { return Handle; }
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+
+using App.Enumerating;
+using IxdaRen.GoodOldSockets.Internal;
+
+namespace IxdaRen.System.Net.Sockets
+{
+	public class MulticastOption : 
+		IWrappedObject,
+		IProxyMarker
+	{
+		internal Object Handle;
+
+		internal MulticastOption()
+		{
+		}
+
+		void IWrappedObject.A(Object value) { Handle = value; }
+		Object IWrappedObject.A() { return Handle; }
+	}
+}

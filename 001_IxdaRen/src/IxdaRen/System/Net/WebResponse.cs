@@ -1,0 +1,35 @@
+using System;
+
+using App.Enumerating;
+using IxdaRen.GoodOldSockets.Internal;
+
+namespace IxdaRen.System.Net
+{
+	public class WebResponse : 
+		IWrappedObject,
+		IProxyMarker,
+		global::System.Runtime.Serialization.ISerializable
+	{
+		/// <summary>
+		/// The wrapped object; subclasses keep theirs here too.
+		/// </summary>
+		internal Object BJ;
+
+		internal WebResponse()
+		{
+		}
+
+		void IWrappedObject.A(Object value) { BJ = value; }
+		Object IWrappedObject.A() { return BJ; }
+
+		/// <summary>
+		/// ISerializable callers reach the protected member, which subclasses override to forward
+		/// to their runtime object.
+		/// </summary>
+		void global::System.Runtime.Serialization.ISerializable.GetObjectData(global::System.Runtime.Serialization.SerializationInfo info, global::System.Runtime.Serialization.StreamingContext context) { GetObjectData(info, context); }
+
+		protected virtual void GetObjectData(global::System.Runtime.Serialization.SerializationInfo serializationInfo, global::System.Runtime.Serialization.StreamingContext streamingContext)
+		{
+		}
+	}
+}
