@@ -198,7 +198,7 @@ public class Animate : MonoBehaviour {
 			}
 			else if(OType == 1){
 				float s = GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale.x;
-				tween = GameObject.Find(Name).GetComponent<TextMesh>().transform.DOScale(new Vector3(end, OT.Sprite(Name).size.y / s * end),speed);
+				tween = GameObject.Find(Name).GetComponent<TextMesh>().transform.DOScale(new Vector3(end, GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale.y / s * end),speed);
 			}
 		}
 		else if (AType == 4) {
@@ -281,8 +281,8 @@ public class Animate : MonoBehaviour {
 			}
 			else if(OType == 1){
 				float s = GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale.x;
-				GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale = new Vector2(start, OT.Sprite(Name).size.y / s * start);
-				tween = GameObject.Find(Name).GetComponent<TextMesh>().transform.DOScale(new Vector3(end, OT.Sprite(Name).size.y / s * end),speed);
+				tween = GameObject.Find(Name).GetComponent<TextMesh>().transform.DOScale(new Vector3(end, GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale.y / s * end),speed);
+				GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale = new Vector2(start, GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale.y / s * start);
 			}
 		}
 		tween.SetEase (e).SetId (Name);
@@ -345,7 +345,7 @@ public class Animate : MonoBehaviour {
 			}
 			else if(OType == 1){
 				float s = TObject.transform.localScale.x;
-				tween = TObject.transform.DOScale(new Vector3(end,  OTObject.size.y / s * end),speed);
+				tween = TObject.transform.DOScale(new Vector3(end,  TObject.transform.localScale.y / s * end),speed);
 			}
 		}
 		else if (AType == 4) {
@@ -421,8 +421,8 @@ public class Animate : MonoBehaviour {
 			}
 			else if(OType == 1){
 				float s =TObject.transform.localScale.x;
-				TObject.transform.localScale = new Vector2(start, OTObject.size.y / s * start);
-				tween = TObject.transform.DOScale(new Vector3(end, OTObject.size.y / s * end),speed);
+				tween = TObject.transform.DOScale(new Vector3(end, TObject.transform.localScale.y / s * end),speed);
+				TObject.transform.localScale = new Vector2(start, TObject.transform.localScale.y / s * start);
 			}
 		}
 		tween.SetEase (e).SetId (Name);

@@ -301,6 +301,7 @@ public class ChatSystem : MonoBehaviour
 	/// <summary>
 	/// id 0 is a system line; 1 to 4 are seats and index playerBoxes[id - 1].
 	/// </summary>
+	[LGT]
 	public void AddBubble(int id, string message)
 	{
 		this.chatTween.Kill(false);

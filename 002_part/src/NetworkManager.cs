@@ -308,7 +308,7 @@ public class NetworkManager : MonoBehaviour {
 					mGame.mMessenger.OpenInfo(mGame.mLang.getDialog("You must play with Facebook account to start this mode."));
 				} else {
 					if (mGame.mFB.isOffline) {
-						mGame.mMessenger.Open(mGame.mLang.getDialog("You are playing offline. Only the Training Mode is available now. Play online?"),()=>{
+						mGame.mMessenger.Open(mGame.mLang.getDialog("You are playing offline. Only the Training Mode is available. Play online?"),()=>{
 							mGame.mFB.LogOfftoOn();
 						});
 					} else {

@@ -139,6 +139,7 @@ public class Messenger : MonoBehaviour
 		CancelButton.size = new Vector2(240.0f, 112.0f);
 		CancelButton.position = new Vector2(0.0f, -110.0f);
 
+		CancelButton.Activate();
 		OKButton.Deactivate();
 	}
 
