@@ -177,6 +177,13 @@ public class NetworkTests
 	{
 		Game game = Start("7001,Gus,0");
 		NetworkManager net = game.mNetwork;
+		game.mLang.langStr = "ind";
+		game.mFB.isOffline = true;
+		Click("PlayTogether");
+		Assert.Equal("Anda sedang bermain offline. Hanya Mode Pelatihan tersedia. Bermain online?", Message(game));
+		Click("MessageOkButton");
+		Assert.False(game.mFB.isOffline);
+		game.mLang.langStr = string.Empty;
 		Assert.Matches("^SOC[0-9A-Z]{14}$", net.GenerateGuid());
 		Assert.Matches("^[0-9A-Z]{12}$", net.GenerateUnique());
 		game.mCash = 50;

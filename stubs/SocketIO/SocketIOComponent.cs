@@ -47,7 +47,7 @@ namespace SocketIO
 			{
 				return;
 			}
-			JsonElement payload = JsonDocument.Parse(data.ToString()).RootElement;
+			JsonElement payload = JsonSerializer.Deserialize<JsonElement>(data.ToString());
 			sending = sending.ContinueWith(_ => client.EmitAsync(ev, payload)).Unwrap();
 		}
 
