@@ -227,9 +227,52 @@ public class NetworkTests
 			bob.Send("click ChatOpen");
 			bob.Send("type hi alice");
 			Assert.True(Until(() => Shows("hi alice")));
+			using (Peer carol = new Peer("2003,Carol,1"))
+			{
+				carol.Send("wait 3");
+				carol.Send("click NewGame");
+				Assert.True(carol.Shows("P2Area/Name: Bob"));
+				Assert.True(bob.Shows("P3Area/Name: Carol"));
+			}
 		}
 		Assert.True(Until(() => Text("P2Area/Name") == string.Empty));
 		Assert.True(game.mInterfaces[1].activeSelf);
+	}
+
+	[Fact]
+	public void ASeatLeftBeforeTheDealIsDealtNothingAndPassedOver()
+	{
+		Game game = Start("2201,Alice,1");
+		Click("NewGame");
+		Assert.True(Until(() => game.lNet.isServer && game.mInterfaces[1].activeSelf));
+		using (Peer bob = new Peer("2202,Bob,0"))
+		{
+			bob.Send("wait 3");
+			bob.Send("click NewGame");
+			Assert.True(Until(() => Text("P2Area/Name") == "Bob"));
+		}
+		Assert.True(Until(() => Text("P2Area/Name") == string.Empty));
+		PlayerPrefs.SetInt("botdelay", 2);
+		game.GetComponent<AISystem>().SetRespondTime(0);
+		Assert.True(Until(() => game.mHand.Cards.Count == 13));
+		Assert.StartsWith("13 cards", Text("P4Area/Cards"));
+		bool played = false;
+		Assert.True(Until(() =>
+		{
+			Assert.Equal(string.Empty, Text("P2Area/Cards"));
+			if (Text("P1Area/Cards").Contains("to lead"))
+			{
+				Click("Card" + game.mHand.Cards.Min(c => c.cardNumber));
+				Click("Play");
+				played = true;
+			}
+			else if (Text("P1Area/Cards").Contains("to play"))
+			{
+				Click("Pass");
+				played = true;
+			}
+			return played && Text("P4Area/Cards").Contains("to ");
+		}, 60f));
 	}
 
 	[Fact]

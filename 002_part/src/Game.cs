@@ -261,6 +261,11 @@ public class Game : MonoBehaviour {
 		mPlayerID[seat - 1] = string.Empty;
 		lNet.RPCTo ("AssignPlayer", seat);
 		SendUser ();
+		for (int i = 1; i < seat - 1; i++) {
+			if (mPlayerID[i] != null && mPlayerID[i] != "-2000") {
+				lNet.RPC ("SetUser", Light.Mode.Others, i + 1, mSeatNames[i].GetComponent<TextMesh> ().text, 0, mPlayerID[i]);
+			}
+		}
 		mAI.RequestUser ();
 		SeatTaken ();
 	}
@@ -296,7 +301,8 @@ public class Game : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shuffles and deals 13 cards to each seat taken; the holder of the lowest card plays first.
+	/// Shuffles and deals 13 cards to each seat taken, none to a seat whose player left; the holder
+	/// of the lowest card plays first.
 	/// </summary>
 	public void StartPlay () {
 		List<int> deck = Enumerable.Range (0, 52).ToList ();
@@ -304,6 +310,9 @@ public class Game : MonoBehaviour {
 		int lowest = 52;
 		int onTurn = 1;
 		for (int seat = 0; seat < connectedPlayer; seat++) {
+			if (mPlayerID[seat] == null) {
+				continue;
+			}
 			List<int> hand = new List<int> ();
 			for (int i = 0; i < 13; i++) {
 				int card = deck[UnityEngine.Random.Range (0, deck.Count)];
@@ -322,7 +331,7 @@ public class Game : MonoBehaviour {
 	[LGT]
 	void DrawCard (string hand1, string hand2, string hand3, string hand4, int onTurn) {
 		string[] hands = { hand1, hand2, hand3, hand4 };
-		connectedPlayer = hands.Count (h => h != string.Empty);
+		connectedPlayer = System.Array.FindLastIndex (hands, h => h != string.Empty) + 1;
 		for (int i = 0; i < 4; i++) {
 			mCardCount[i] = hands[i].Split (new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Length;
 			mPassState[i] = false;
