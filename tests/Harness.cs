@@ -17,6 +17,7 @@ using Xunit;
 static class Harness
 {
 	static Process server;
+	static int port;
 
 	public static string Root
 	{
@@ -40,16 +41,31 @@ static class Harness
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			ProcessStartInfo start = new ProcessStartInfo("node", "server.js") { WorkingDirectory = Path.Combine(Root, "stubs", "server"), RedirectStandardOutput = true };
-			start.Environment["PORT"] = port.ToString();
-			server = Process.Start(start);
+			Launch();
 			AppDomain.CurrentDomain.ProcessExit += (sender, e) => server.Kill();
-			Assert.StartsWith("listening", server.StandardOutput.ReadLine());
 			Environment.SetEnvironmentVariable("GAME_SERVER", "localhost:" + port);
 		}
 		return Environment.GetEnvironmentVariable("GAME_SERVER");
+	}
+
+	static void Launch()
+	{
+		ProcessStartInfo start = new ProcessStartInfo("node", "server.js") { WorkingDirectory = Path.Combine(Root, "stubs", "server"), RedirectStandardOutput = true };
+		start.Environment["PORT"] = port.ToString();
+		server = Process.Start(start);
+		Assert.StartsWith("listening", server.StandardOutput.ReadLine());
+	}
+
+	/// <summary>
+	/// Stops the stand-in server and starts it again on its port: every connection drops.
+	/// </summary>
+	public static void RestartServer()
+	{
+		server.Kill();
+		server.WaitForExit();
+		Launch();
 	}
 
 	/// <summary>

@@ -200,7 +200,8 @@ public class NetworkTests
 		net.ConnectToFriend();
 		Click("MessageOkButton");
 		Assert.True(Until(() => game.mInterfaces[5].activeSelf && game.lNet.isServer && game.isFriendLobby));
-		game.lNet.isOnline = false;
+		RestartServer();
+		Assert.True(Until(() => !game.lNet.isOnline));
 		Assert.True(Until(() => game.lNet.isOnline));
 		Frames(6f);
 		Assert.Null(Message(game));

@@ -26,6 +26,7 @@ namespace SocketIO
 
 		SocketIOClient.SocketIO client;
 		Task sending = Task.CompletedTask;
+		readonly Queue<KeyValuePair<string, JsonElement>> held = new Queue<KeyValuePair<string, JsonElement>>();
 		readonly ConcurrentQueue<SocketIOEvent> events = new ConcurrentQueue<SocketIOEvent>();
 		readonly Dictionary<string, List<Action<SocketIOEvent>>> handlers = new Dictionary<string, List<Action<SocketIOEvent>>>();
 
@@ -39,15 +40,16 @@ namespace SocketIO
 		}
 
 		/// <summary>
-		/// Sends in order; while the connection is down the event is dropped.
+		/// Sends in order; while the connection is down the event is held, and sent in Update once connected.
 		/// </summary>
 		public void Emit(string ev, JSONObject data)
 		{
-			if (client == null || !client.Connected)
+			JsonElement payload = JsonSerializer.Deserialize<JsonElement>(data.ToString());
+			if (client == null || !client.Connected || held.Count > 0)
 			{
+				held.Enqueue(new KeyValuePair<string, JsonElement>(ev, payload));
 				return;
 			}
-			JsonElement payload = JsonSerializer.Deserialize<JsonElement>(data.ToString());
 			sending = sending.ContinueWith(_ => client.EmitAsync(ev, payload)).Unwrap();
 		}
 
@@ -63,6 +65,11 @@ namespace SocketIO
 
 		void Update()
 		{
+			while (held.Count > 0 && client.Connected)
+			{
+				KeyValuePair<string, JsonElement> e = held.Dequeue();
+				sending = sending.ContinueWith(_ => client.EmitAsync(e.Key, e.Value)).Unwrap();
+			}
 			while (events.TryDequeue(out SocketIOEvent e))
 			{
 				if (handlers.TryGetValue(e.name, out List<Action<SocketIOEvent>> listeners))
