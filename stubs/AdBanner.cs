@@ -1,7 +1,5 @@
-// Stand-in for the ad service's banner (ads are not served here): Show only marks it shown.
+// Stand-in for the ad service's banner (ads are not served here): Show does nothing.
 public class AdBanner
 {
-	public bool isShown;
-
-	public void Show() { isShown = true; }
+	public void Show() { }
 }

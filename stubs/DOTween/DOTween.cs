@@ -150,7 +150,7 @@ namespace DG.Tweening
 			return this;
 		}
 
-		public float Duration(bool includeLoops = true) { return includeLoops ? fullDuration - delay : length; }
+		public float Duration(bool includeLoops = true) { return fullDuration - delay; }
 
 		internal override void Startup()
 		{
@@ -192,14 +192,12 @@ namespace DG.Tweening
 			return Float(() => startValue, x => setter(x), endValue, duration);
 		}
 
-		public static int Kill(object targetOrId, bool complete = false)
+		public static void Kill(object targetOrId)
 		{
-			List<Tween> found = running.FindAll(t => Equals(t.id, targetOrId));
-			foreach (Tween tween in found)
+			foreach (Tween tween in running.FindAll(t => Equals(t.id, targetOrId)))
 			{
-				tween.Kill(complete);
+				tween.Kill();
 			}
-			return found.Count;
 		}
 
 		public static Sequence Sequence() { return new Sequence(); }
@@ -248,7 +246,7 @@ namespace DG.Tweening
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.easeType = ease; return t; }
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
 		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-		public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.isRelative = isRelative; return t; }
+		public static T SetRelative<T>(this T t) where T : Tween { t.isRelative = true; return t; }
 		public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 	}
@@ -256,7 +254,7 @@ namespace DG.Tweening
 	public static class TweenExtensions
 	{
 		/// <summary>
-		/// Stops the tween where it is, or at its end when complete; a null tween is fine.
+		/// Stops the tween where it is; a null tween is fine.
 		/// </summary>
 		public static void Kill(this Tween t, bool complete = false)
 		{
@@ -266,11 +264,6 @@ namespace DG.Tweening
 			}
 			t.killed = true;
 			DOTween.running.Remove(t);
-			if (complete)
-			{
-				t.Goto(t.fullDuration - t.delay);
-				t.onComplete?.Invoke();
-			}
 		}
 	}
 

@@ -27,7 +27,7 @@ public static class OT
 
 public class OTView
 {
-	public Rect worldRect = new Rect(-640f, -360f, 1280f, 720f);
+	public Rect worldRect = new Rect(-640f, -360f, 1280f);
 }
 
 public class OTObject : MonoBehaviour

@@ -58,7 +58,7 @@ namespace UnityEngine
 			get
 			{
 				TextMesh text = gameObject.components.Find(c => c is TextMesh) as TextMesh;
-				return new Bounds(transform.position, new Vector3(text == null ? 0f : text.text.Length * 20f, 40f, 0f));
+				return new Bounds(new Vector3(text == null ? 0f : text.text.Length * 20f, 40f, 0f));
 			}
 		}
 	}

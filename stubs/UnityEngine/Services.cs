@@ -67,7 +67,7 @@ namespace UnityEngine
 		/// </summary>
 		public static Object Load(string path)
 		{
-			if (!assets.TryGetValue(path, out GameObject asset) || asset.isDestroyed)
+			if (!assets.TryGetValue(path, out GameObject asset))
 			{
 				asset = new GameObject(path.Substring(path.LastIndexOf('/') + 1), false);
 				asset.isPlaceholder = true;

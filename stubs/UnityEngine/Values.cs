@@ -63,9 +63,8 @@ namespace UnityEngine
 		public float x;
 		public float y;
 		public float width;
-		public float height;
 
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(float x, float y, float width) { this.x = x; this.y = y; this.width = width; }
 
 		public float xMin { get { return x; } }
 		public float xMax { get { return x + width; } }
@@ -74,10 +73,9 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center;
 		public Vector3 size;
 
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+		public Bounds(Vector3 size) { this.size = size; }
 	}
 
 	public static class Mathf
