@@ -21,12 +21,27 @@ public class GameFlowTests
 	}
 
 	[Fact]
+	public void OnlineRoundEndPaysTheWinnerTenChipsACardLeftTimesTheMultiplier()
+	{
+		Game game = Start("2301,Dan,1");
+		Click("NewGame");
+		Assert.True(Until(() => game.lNet.isServer && game.mId == 1));
+		game.lNet.RPC("SyncStat", Light.Mode.Self, 3, 1, 1, new[] { 0, 4, 13, 0 }, new bool[4], new[] { false, false, false, true }, new[] { 1, 2, 1, 1 });
+		game.lNet.RPC("EndRound", Light.Mode.Self, 1);
+		Assert.Equal("You've earned 210", Message(game));
+		Assert.True(Until(() => NetworkTests.Gateway("access=AccessFB&table=users&fbid=2301&val1=name&val2=cash") == "{\"name\":\"Dan\",\"cash\":\"1210\"}"));
+	}
+
+	[Fact]
 	public void TrainingRoundPlaysToItsEndMessage()
 	{
 		Game game = Start();
+		NetworkTests.Receiver deal = new GameObject("Receiver").AddComponent<NetworkTests.Receiver>();
+		game.lNet.Register(deal);
 		Click("Training");
 		Assert.Equal("King Thomas", Text("P2Area/Name"));
 		Assert.True(Until(() => game.mHand.Cards.Count == 13));
+		Assert.Contains("0", ((string)deal.values[(int)deal.values[4] - 1]).Split(','));
 		Assert.True(Until(() =>
 		{
 			if (Seat("to lead"))

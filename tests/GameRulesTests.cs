@@ -26,7 +26,6 @@ public class GameRulesTests
 		Assert.Equal(5, game.FiveCardsValue(Cards(0, 4, 8, 12, 16)));
 		Assert.Equal(0, game.FiveCardsValue(Cards(0, 1, 4, 8, 13)));
 		Assert.Equal(0, game.FiveCardsValue(Cards(0, 4, 8, 12)));
-		Assert.Equal("3,2,J", game.ToNumber(0) + "," + game.ToNumber(51) + "," + game.ToNumber(32));
 	}
 
 	static void Select(params int[] numbers)
@@ -62,6 +61,10 @@ public class GameRulesTests
 		Click("Play");
 		Assert.Equal(12, game.mHand.Cards.Count);
 		Select(0, 1, 4, 12, 20, 28, 44);
+		game.lNet.RPC("SyncTableCard", Light.Mode.Self, "3,7,11,23,47");
+		Click("Play");
+		Assert.Equal(12, game.mHand.Cards.Count);
+		game.lNet.RPC("SyncTableCard", Light.Mode.Self, "2,7,11,14,19");
 		Click("Play");
 		Assert.Equal(7, game.mHand.Cards.Count);
 

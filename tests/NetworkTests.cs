@@ -16,7 +16,7 @@ public class NetworkTests
 {
 	static readonly HttpClient web = new HttpClient();
 
-	static string Gateway(string query)
+	internal static string Gateway(string query)
 	{
 		return web.GetStringAsync("http://" + Server() + "/gateway.php?" + query).Result;
 	}
@@ -30,6 +30,12 @@ public class NetworkTests
 		void Values(int i, string s, float f, bool b, int[] ints, float[] floats, bool[] bools)
 		{
 			values = new object[] { i, s, f, b, ints, floats, bools };
+		}
+
+		[LGT]
+		void DrawCard(string hand1, string hand2, string hand3, string hand4, int onTurn)
+		{
+			values = new object[] { hand1, hand2, hand3, hand4, onTurn };
 		}
 
 		void Hidden(int i)
@@ -165,8 +171,7 @@ public class NetworkTests
 		Assert.True(Until(() => seat() == "Budi"));
 		PlayerPrefs.SetString("HDfb77", DateTime.Now.AddHours(-119).ToBinary().ToString());
 		game.mImage.SetImage("77", 1, url + "3");
-		Frames(0.1f);
-		Assert.Equal("Budi", seat());
+		Assert.False(Until(() => seat() != "Budi", 2f));
 		Assert.Equal("Budi", Encoding.UTF8.GetString(game.mImage.Retrieve("HDfb77").EncodeToPNG()));
 		Assert.Null(game.mImage.Retrieve("missing"));
 		Assert.NotNull(game.mImage.RetrieveU(Path.Combine(Application.persistentDataPath, "usercache", "HDfb77")));

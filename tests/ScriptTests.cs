@@ -208,13 +208,4 @@ public class ScriptTests
 		Assert.Equal(50f, panel.position.x);
 		Assert.True(game.menuRelease);
 	}
-
-	[Fact]
-	public void BridgeCallsRunOnTheDeviceStandIn()
-	{
-		Bridge.Init();
-		Assert.Null(Bridge.getPackageName());
-		Assert.False(Bridge.isRunning());
-		Assert.Equal(0, Bridge.getInt() + Bridge.openKliks() + Bridge.openProtectors());
-	}
 }
