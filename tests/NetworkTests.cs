@@ -61,15 +61,15 @@ public class NetworkTests
 		peer.EmitAsync("connect", new { current = string.Empty, room = room, host = false, friendonly = false }).Wait();
 		Assert.True(Until(() => heard.Contains("connected {\"connect\":true}")));
 
-		game.lNet.RPC("Values", Light.Mode.Others, 7, "text", 2.5f, true, new[] { 1, 2 }, new[] { 0.5f, 1.5f }, new[] { true, false });
-		string data = "[7,\"text\",2.5,true,[1,2],[0.5,1.5],[true,false]]";
+		game.lNet.RPC("Values", Light.Mode.Others, 7, "text", 2.5f, true, new[] { 1, 2 }, new[] { 1f, 2.5f }, new[] { true, false });
+		string data = "[7,\"text\",2.5,true,[1,2],[1,2.5],[true,false]]";
 		Assert.True(Until(() => heard.Any(h => h.StartsWith("rpc") && h.Contains("\"method\":\"Values\",\"target\":\"other\",\"data\":" + data))));
 		Assert.Null(receiver.values);
 
 		peer.EmitAsync("send", new { room = room, method = "Hidden", target = "server", data = new[] { 1 } }).Wait();
 		peer.EmitAsync("send", JsonDocument.Parse("{\"room\":\"" + room + "\",\"method\":\"Values\",\"target\":\"server\",\"data\":" + data + "}").RootElement).Wait();
 		Assert.True(Until(() => receiver.values != null));
-		Assert.Equal(new object[] { 7, "text", 2.5f, true, new[] { 1, 2 }, new[] { 0.5f, 1.5f }, new[] { true, false } }, receiver.values);
+		Assert.Equal(new object[] { 7, "text", 2.5f, true, new[] { 1, 2 }, new[] { 1f, 2.5f }, new[] { true, false } }, receiver.values);
 		Assert.False(receiver.hidden);
 
 		game.lNet.RPCTo("Values", 1, "back", 0.25f, false, new[] { 3 }, new[] { 0.75f }, new[] { true });
@@ -115,6 +115,10 @@ public class NetworkTests
 		game.mQuery.QJson("access=GetName", "id=2", v => json = v);
 		game.mQuery.AccessForAll("users", "name", "cash", (n, c) => name = c);
 		Assert.True(Until(() => json == "Budi" && name == "1000"));
+		Game.domain = Server() + "/missing";
+		game.mQuery.Access("users", "name", "cash", (n, c) => name = "answered");
+		game.mQuery.AccessForAll("users", "name", "cash", (n, c) => name = "answered");
+		Assert.False(Until(() => Engine.Errors.Count > 0 || name == "answered", 2f));
 	}
 
 	[Fact]
@@ -166,6 +170,9 @@ public class NetworkTests
 		string url = "http://" + Server() + "/gateway.php?access=GetName&id=";
 		game.mImage.SetImage("77", 1, url + "1");
 		Assert.True(Until(() => seat() == "Andi"));
+		game.mImage.SetImage("78", 1, "http://" + Server() + "/missing");
+		Assert.True(Until(() => seat() != "Andi"));
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("HDfb78", string.Empty));
 		PlayerPrefs.SetString("HDfb77", DateTime.Now.AddHours(-121).ToBinary().ToString());
 		game.mImage.SetImage("77", 1, url + "2");
 		Assert.True(Until(() => seat() == "Budi"));
@@ -217,6 +224,8 @@ public class NetworkTests
 	public void AutoMatchSeatsASecondPlayerWhoChatsAndLeaves()
 	{
 		Game game = Start("2001,Alice,1");
+		// A VIP level chosen before does not follow into a plain game.
+		game.mNetwork.selectedVip = 1;
 		Click("NewGame");
 		Assert.True(Until(() => game.lNet.isServer && game.mId == 1 && game.mInterfaces[1].activeSelf));
 		Assert.Equal("Alice", Text("P1Area/Name"));
@@ -305,9 +314,13 @@ public class NetworkTests
 			Click("PlayTogether");
 			Assert.True(Until(() => game.mInterfaces[5].activeSelf && GameObject.Find("FSet0/1") != null));
 			Assert.Equal("Bob", GameObject.Find("FSet0/1").GetComponent<UnityEngine.UI.Text>().text);
+			GameObject invite = game.mInterfaces[5].transform.Find("FriendInvite").gameObject;
+			Click("FrInviteButton");
+			Assert.False(invite.activeSelf);
+			game.GetComponent<Friends>().OpenInvite();
 			Click("FSet0/4");
 			Click("FrInviteButton");
-			Assert.False(game.mInterfaces[5].transform.Find("FriendInvite").gameObject.activeSelf);
+			Assert.False(invite.activeSelf);
 			Assert.True(bob.Shows("Alice invites you to play a game. Join the game?"));
 			bob.Send("click MessageOkButton");
 			Assert.True(Until(() => game.connectedPlayer == 2 && Text("P2Area/Name") == "Bob"));

@@ -94,6 +94,10 @@ public class ScriptTests
 		Assert.True(Engine.Type("hello"));
 		Frames(0.1f);
 		Assert.True(Shows("hello"));
+		Click("ChatOpen");
+		Assert.True(Engine.Type("not sent", true));
+		Frames(0.1f);
+		Assert.False(Shows("not sent"));
 		RectTransform content = GameObject.Find("ChatContent").GetComponent<RectTransform>();
 		Transform inner = GameObject.Find("ChatInner").transform;
 		content.anchoredPosition = new Vector2(0f, -40f);
@@ -139,6 +143,12 @@ public class ScriptTests
 		Assert.Equal(0.5f, label.transform.localScale.y, 3);
 		Frames(1.1f);
 		Assert.Equal(1.5f, label.transform.localScale.y, 3);
+		animate.SetTextAttr(label.GetComponent<TextMesh>(), 3, Ease.Linear);
+		animate.AddS(6f, 1f);
+		Frames(1.1f);
+		Assert.Equal(3f, label.transform.localScale.y, 3);
+		animate.AddAtStartS(2f, 4f, 1f);
+		Assert.Equal(1f, label.transform.localScale.y, 3);
 
 		GameObject box = new GameObject("Box");
 		bool done = false;
@@ -159,6 +169,17 @@ public class ScriptTests
 		animate.Stop("BoxLoop");
 		Frames(0.5f);
 		Assert.Equal(2f, box.transform.localPosition.y, 1);
+
+		Animate fresh = new GameObject("Fresh").AddComponent<Animate>();
+		fresh.SetObjAttr("Box", 3, Ease.Linear);
+		fresh.Add(2f, 1f);
+		animate.SetTextAttr("Label", 0, Ease.Linear);
+		animate.Add(10f, 1f);
+		animate.SetObjAttr("Box", 4, Ease.Linear);
+		animate.Add(90f, 1f);
+		animate.Stop("Label");
+		Frames(1.1f);
+		Assert.Equal(0f, label.transform.localPosition.x);
 	}
 
 	[Fact]

@@ -4,7 +4,9 @@ using DG.Tweening;
 /// <summary>
 /// Wraps one DOTween tweener. Configure it first with SetAttr, SetTextAttr or SetObjAttr, then
 /// start it with an Add method. SetLoop, SetDelay and OnComplete act on the tween most recently
-/// started.
+/// started. A property with no branch for the target kind (fade, scale or rotation of a plain
+/// GameObject, rotation of a TextMesh, any rotation in the AddAtStart methods) starts no tween and
+/// leaves the last one as it was.
 /// </summary>
 public class Animate : MonoBehaviour {
 	public string Name;
@@ -147,6 +149,7 @@ public class Animate : MonoBehaviour {
 		if (MType == -1) {
 			e = EType;
 		}
+		Tweener last = tween;
 
 		if (AType == 0) {
 			if(OType == 0){
@@ -209,7 +212,9 @@ public class Animate : MonoBehaviour {
 			}
 		}
 		// The id is Name, so Stop(Name) can cancel this tween.
-		tween.SetEase (e).SetId (Name);
+		if (tween != last) {
+			tween.SetEase (e).SetId (Name);
+		}
 	}
 
 	/// <summary>
@@ -224,6 +229,7 @@ public class Animate : MonoBehaviour {
 		if (MType == -1) {
 			e = EType;
 		}
+		Tweener last = tween;
 		if (AType == 0) {
 			if(OType == 0){
 				Vector3 pos = OT.Sprite(Name).transform.localPosition;
@@ -285,7 +291,9 @@ public class Animate : MonoBehaviour {
 				GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale = new Vector2(start, GameObject.Find(Name).GetComponent<TextMesh>().transform.localScale.y / s * start);
 			}
 		}
-		tween.SetEase (e).SetId (Name);
+		if (tween != last) {
+			tween.SetEase (e).SetId (Name);
+		}
 	}
 
 	/// <summary>
@@ -300,6 +308,7 @@ public class Animate : MonoBehaviour {
 		if (MType == -1) {
 			e = EType;
 		}
+		Tweener last = tween;
 		
 		if (AType == 0) {
 			if(OType == 0){
@@ -353,7 +362,9 @@ public class Animate : MonoBehaviour {
 				tween = OTObject.transform.DORotate(new Vector3(0,0,end),speed,RotateMode.FastBeyond360);
 			}
 		}
-		tween.SetEase (e).SetId (Name);
+		if (tween != last) {
+			tween.SetEase (e).SetId (Name);
+		}
 	}
 	
 	/// <summary>
@@ -368,6 +379,7 @@ public class Animate : MonoBehaviour {
 		if (MType == -1) {
 			e = EType;
 		}
+		Tweener last = tween;
 		if (AType == 0) {
 			if(OType == 0){
 				Vector3 pos = OTObject.transform.localPosition;
@@ -425,6 +437,8 @@ public class Animate : MonoBehaviour {
 				TObject.transform.localScale = new Vector2(start, TObject.transform.localScale.y / s * start);
 			}
 		}
-		tween.SetEase (e).SetId (Name);
+		if (tween != last) {
+			tween.SetEase (e).SetId (Name);
+		}
 	}
 }

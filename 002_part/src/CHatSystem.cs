@@ -187,10 +187,11 @@ public class ChatSystem : MonoBehaviour
 		{
 			this.chatKeyboard = TouchScreenKeyboard.Open(string.Empty, TouchScreenKeyboardType.Default);
 		}
-		// A non-blank entry goes to every client as an AddBubble RPC tagged with the sender's id.
+		// A non-blank entry that was not cancelled goes to every client as an AddBubble RPC tagged
+		// with the sender's id.
 		if (this.chatKeyboard != null && this.chatKeyboard.done)
 		{
-			if (this.chatKeyboard.text.Trim() != string.Empty)
+			if (!this.chatKeyboard.wasCanceled && this.chatKeyboard.text.Trim() != string.Empty)
 			{
 				this.mGame.lNet.RPC("AddBubble", Light.Mode.All, new object[]
 				{

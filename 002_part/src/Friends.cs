@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class Friends : MonoBehaviour 
 {
 	private Game mGame;
-	private string selectedId;
+	private string selectedId = string.Empty;
 	private GameObject friendList, friendInv, friendSet;
 	private OTAnimatingSprite friendButton;
 	private List<OTSprite> listProfile = new List<OTSprite>();

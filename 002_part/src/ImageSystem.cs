@@ -59,7 +59,10 @@ public class ImageSystem : MonoBehaviour
 
         img.LoadImageIntoTexture(t);
 
-        Save(t, task);
+        if (string.IsNullOrEmpty(img.error))
+        {
+            Save(t, task);
+        }
 
         if (task.mode == 0)
         {

@@ -519,7 +519,7 @@ public class LightNet : MonoBehaviour
                 }
             case JSONObject.Type.NUMBER:
                 {
-                    if (obj.list[0].n % 1 == 0)
+                    if (obj.list.TrueForAll(x => x.n % 1 == 0))
                     {
                         int[] s = new int[obj.list.Count];
                         for (int i = 0; i < obj.list.Count; i++)

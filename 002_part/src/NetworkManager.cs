@@ -103,6 +103,7 @@ public class NetworkManager : MonoBehaviour {
 							mGame.mInterfaces[0].SetActive(false);
 							mGame.mInterfaces[6].SetActive(false);
 							mGame.mInterfaces[13].SetActive(false);
+							selectedVip = 0;
 							lNet.Poll (0);
 							isPolling = true;
 							joinTimeOut = 0f;
@@ -268,6 +269,7 @@ public class NetworkManager : MonoBehaviour {
 					if (mGame.mCash>99) {
 						mGame.mInterfaces[0].SetActive(false);
 						mGame.mInterfaces[13].SetActive(false);
+						selectedVip = 0;
 						lNet.Poll(0);
 						isPolling = true;
 						joinTimeOut = 0f;

@@ -75,7 +75,7 @@ public class Query : MonoBehaviour {
 		yield return url;
 		IDictionary dict = Json.Deserialize(url.text) as IDictionary;
 		Action<string,string> apply;
-		if (workMethods.TryGetValue(changes[0], out apply)) {
+		if (dict != null && dict[changes[2]] != null && dict[changes[3]] != null && workMethods.TryGetValue(changes[0], out apply)) {
 			apply(dict[changes[2]].ToString(),dict[changes[3]].ToString());
 		}
 		workMethods.Remove(changes[0]);
@@ -92,7 +92,7 @@ public class Query : MonoBehaviour {
 		yield return url;
 		IDictionary dict = Json.Deserialize(url.text) as IDictionary;
 		Action<string,string> apply;
-		if (workMethods.TryGetValue(changes[0], out apply)) {
+		if (dict != null && dict[changes[2]] != null && dict[changes[3]] != null && workMethods.TryGetValue(changes[0], out apply)) {
 			apply(dict[changes[2]].ToString(),dict[changes[3]].ToString());
 		}
 		workMethods.Remove(changes[0]);

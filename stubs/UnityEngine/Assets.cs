@@ -85,6 +85,7 @@ namespace UnityEngine
 
 		public string text;
 		public bool done;
+		public bool wasCanceled;
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
 		{

@@ -165,9 +165,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Finishes the open on-screen keyboard with the text; false when none is open.
+		/// Finishes the open on-screen keyboard with the text, or cancels it; false when none is open.
 		/// </summary>
-		public static bool Type(string text)
+		public static bool Type(string text, bool canceled = false)
 		{
 			TouchScreenKeyboard keyboard = TouchScreenKeyboard.current;
 			if (keyboard == null || keyboard.done)
@@ -175,6 +175,7 @@ namespace UnityEngine
 				return false;
 			}
 			keyboard.text = text;
+			keyboard.wasCanceled = canceled;
 			keyboard.done = true;
 			return true;
 		}
