@@ -243,34 +243,33 @@ public class Animate : MonoBehaviour {
 			}
 			else{
 				Vector3 pos = GameObject.Find(Name).transform.localPosition;
-				GameObject.Find(Name).transform.localPosition = new Vector2(start, pos.y);
+				GameObject.Find(Name).transform.localPosition = new Vector3(start, pos.y, pos.z);
 				tween = GameObject.Find(Name).transform.DOLocalMove(new Vector3(end, pos.y, pos.z), speed);
 			}
 		} else if (AType == 1) {
 			if(OType == 0){
 				Vector3 pos = OT.Sprite(Name).transform.localPosition;
-				OT.Sprite(Name).transform.localPosition = new Vector2(pos.x, start);
+				OT.Sprite(Name).transform.localPosition = new Vector3(pos.x, start, pos.z);
 				tween = OT.Sprite(Name).transform.DOLocalMove(new Vector3(pos.x, end, pos.z), speed);
 			}
 			else if(OType == 1){
 				Vector3 pos = GameObject.Find(Name).GetComponent<TextMesh>().transform.localPosition;
-				GameObject.Find(Name).GetComponent<TextMesh>().transform.localPosition = new Vector2(pos.x, start);
+				GameObject.Find(Name).GetComponent<TextMesh>().transform.localPosition = new Vector3(pos.x, start, pos.z);
 				tween = GameObject.Find(Name).GetComponent<TextMesh>().transform.DOLocalMove(new Vector3(pos.x, end, pos.z), speed);
 			}
 			else{
 				Vector3 pos = GameObject.Find(Name).transform.localPosition;
-				GameObject.Find(Name).transform.localPosition = new Vector2(pos.x, start);
+				GameObject.Find(Name).transform.localPosition = new Vector3(pos.x, start, pos.z);
 				tween = GameObject.Find(Name).transform.DOLocalMove(new Vector3(pos.x, end, pos.z), speed);
 			}
 		} else if (AType == 2) {
 			if(OType == 0){
 				string name = Name;
 				OT.Sprite(name).alpha = start;
-				// This fade always lasts 0.5 seconds; the speed argument does not affect it.
 				tween = DOTween.To(x=>OT.Sprite(name).alpha = x,
 					OT.Sprite(name).alpha, 
 					end, 
-					0.5f);
+					speed);
 			} else if(OType == 1){
 				TextMesh t = GameObject.Find (Name).GetComponent<TextMesh> ();
 				// Writing the material colour first makes the fade begin at the start alpha.
@@ -393,33 +392,32 @@ public class Animate : MonoBehaviour {
 			}
 			else{
 				Vector3 pos = GObject.transform.localPosition;
-				GObject.transform.localPosition = new Vector2(start, pos.y);
+				GObject.transform.localPosition = new Vector3(start, pos.y, pos.z);
 				tween = GObject.transform.DOLocalMove(new Vector3(end, pos.y, pos.z), speed);
 			}
 		} else if (AType == 1) {
 			if(OType == 0){
 				Vector3 pos = OTObject.transform.localPosition;
-				OTObject.transform.localPosition = new Vector2(pos.x, start);
+				OTObject.transform.localPosition = new Vector3(pos.x, start, pos.z);
 				tween = OTObject.transform.DOLocalMove(new Vector3(pos.x, end, pos.z), speed);
 			}
 			else if(OType == 1){
 				Vector3 pos = TObject.transform.localPosition;
-				TObject.transform.localPosition = new Vector2(pos.x, start);
+				TObject.transform.localPosition = new Vector3(pos.x, start, pos.z);
 				tween = TObject.transform.DOLocalMove(new Vector3(pos.x, end, pos.z), speed);
 			}
 			else{
 				Vector3 pos = GObject.transform.localPosition;
-				GObject.transform.localPosition = new Vector2(pos.x, start);
+				GObject.transform.localPosition = new Vector3(pos.x, start, pos.z);
 				tween = GObject.transform.DOLocalMove(new Vector3(pos.x, end, pos.z), speed);
 			}
 		} else if (AType == 2) {
 			if(OType == 0){
 				OTObject.alpha = start;
-				// This fade ignores speed and always lasts 0.5 seconds.
 				tween = DOTween.To(x=>OTObject.alpha = x,
 					OTObject.alpha, 
 					end, 
-					0.5f);
+					speed);
 			} else if(OType == 1){
 				TextMesh t = TObject;
 				t.GetComponent<MeshRenderer>().material.color = new Color(t.color.r,t.color.g,t.color.b,start);

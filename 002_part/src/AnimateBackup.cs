@@ -319,8 +319,9 @@ public class AnimateBackup : MonoBehaviour
 				}
 			}
 			// Position and width stop within 0.5 units, alpha within 0.005. The value is not
-			// snapped to end, so it can rest just short of it.
-			if ((frame.atype != 2 && AnimateBackup.Approx(current, frame.end, 0.5f)) || (frame.atype == 2 && AnimateBackup.Approx(current, frame.end, 0.005f)))
+			// snapped to end, so it can rest just short of it. A plain GameObject has no alpha or
+			// width here, so such a frame is dropped.
+			if ((frame.atype != 2 && AnimateBackup.Approx(current, frame.end, 0.5f)) || (frame.atype == 2 && AnimateBackup.Approx(current, frame.end, 0.005f)) || (frame.otype == 2 && frame.atype > 1))
 			{
 				this.frames.RemoveAt(i);
 			}

@@ -179,6 +179,8 @@ public class ChatSystem : MonoBehaviour
 		{
 			OT.DestroyObject(this.chatList[i]);
 		}
+		this.chatList.Clear();
+		this.hasChat = new bool[4];
 	}
 
 	private void Update()

@@ -110,14 +110,18 @@ public class ImageSystem : MonoBehaviour
         var request = WebRequest.Create("http://graph.facebook.com/sampleuser/picture?width=320");
         request.Method = "HEAD";
         request.Credentials = CredentialCache.DefaultCredentials;
-        var response = request.GetResponse();
-        print(((HttpWebResponse)response).StatusDescription);
-        var stream = response.GetResponseStream();
-        StreamReader reader = new StreamReader(stream);
-        string text = reader.ReadToEnd();
-        print(text);
-        reader.Close();
-        response.Close();
+        using (var response = request.GetResponse())
+        {
+            print(((HttpWebResponse)response).StatusDescription);
+            var stream = response.GetResponseStream();
+            using (StreamReader reader = new StreamReader(stream))
+            {
+                string text = reader.ReadToEnd();
+                print(text);
+                reader.Close();
+            }
+            response.Close();
+        }
     }
 
     private IEnumerator CompareSize(ImageTask task)

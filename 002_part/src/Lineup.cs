@@ -41,6 +41,9 @@ public class Lineup : MonoBehaviour
 		WWW url = new WWW("http://" + Game.domain + "/gateway.php?queue=Broadcast");    
 		yield return url;
 
-        onReceive(url.text);
+        if (string.IsNullOrEmpty(url.error))
+        {
+            onReceive(url.text);
+        }
 	}
 }

@@ -49,8 +49,8 @@ public class Player : MonoBehaviour {
 		((TextMesh)cardProp.GetChild(5).GetComponent<TextMesh>()).text = (mGame.ToNumber(card.cardNumber));
 		((OTSprite)cardProp.GetChild(6).GetComponent<OTSprite>()).texture = (mGame.ToTexture(card.cardNumber));
 		if (card.cardNumber%2==0) {
-			((TextMesh)cardProp.GetChild(2).GetComponent<TextMesh>()).color = new Color(120,0,0);
-			((TextMesh)cardProp.GetChild(5).GetComponent<TextMesh>()).color = new Color(120,0,0);
+			((TextMesh)cardProp.GetChild(2).GetComponent<TextMesh>()).color = new Color32(120,0,0,255);
+			((TextMesh)cardProp.GetChild(5).GetComponent<TextMesh>()).color = new Color32(120,0,0,255);
 		}
 		CardObj.Add(obj);
 	}

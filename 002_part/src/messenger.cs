@@ -173,6 +173,7 @@ public class Messenger : MonoBehaviour
 	{
 		// Close leaves methodCall and rejectCall set; the next Open or OpenInfo replaces them.
 		isPrompt = false;
+		isCancel = false;
 
 		GInput.topClearance = false;
 		mGame.mInterfaces[9].SetActive(false);
