@@ -115,7 +115,7 @@ namespace App.Enumerating {
         /// Runs once before the first member access. An exception here turns every later use of the
         /// class into a TypeInitializationException.
         /// </summary>
-        static TypeFactory() { B(); }
+        static TypeFactory() { FillTables(); }
 
         /// <summary>
         /// Matches on namespace and simple name only, so same-named types from different assemblies
@@ -225,7 +225,7 @@ namespace App.Enumerating {
         /// Fills the table slots that the wrappers read and registers the factories that
         /// ProxyEnumerator asks for. Runtime members are taken by typed reference.
         /// </summary>
-        private static void B() {
+        private static void FillTables() {
             Type[][] slots = new Type[8][];
             for (int i = 0; i < slots.Length; i++) { slots[i] = new Type[i]; }
             const BindingFlags instance = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;

@@ -30,15 +30,15 @@ namespace App.Enumerating
       /// with {int, string} gives Func&lt;int, string&gt;. A count that differs from the arity
       /// makes MakeGenericType throw ArgumentException.
       /// </summary>
-      static Type MakeFunc1(Type[] typeArguments) { var definition = typeof(Func<>); return definition.MakeGenericType(typeArguments); }
-      static Type MakeFunc2(Type[] typeArguments) { var definition = typeof(Func<,>); return definition.MakeGenericType(typeArguments); }
-      static Type MakeFunc3(Type[] typeArguments) { var definition = typeof(Func<,,>); return definition.MakeGenericType(typeArguments); }
-      static Type MakeFunc4(Type[] typeArguments) { var definition = typeof(Func<,,,>); return definition.MakeGenericType(typeArguments); }
+      static Type MakeFunc1(Type[] typeArguments) { return typeof(Func<>).MakeGenericType(typeArguments); }
+      static Type MakeFunc2(Type[] typeArguments) { return typeof(Func<,>).MakeGenericType(typeArguments); }
+      static Type MakeFunc3(Type[] typeArguments) { return typeof(Func<,,>).MakeGenericType(typeArguments); }
+      static Type MakeFunc4(Type[] typeArguments) { return typeof(Func<,,,>).MakeGenericType(typeArguments); }
       /// <summary>
       /// Action definitions have no return type, so MakeAction4 needs exactly four type arguments.
       /// </summary>
-      static Type MakeAction1(Type[] typeArguments) { var definition = typeof(Action<>); return definition.MakeGenericType(typeArguments); }
-      static Type MakeAction4(Type[] typeArguments) { var definition = typeof(Action<,,,>); return definition.MakeGenericType(typeArguments); }
+      static Type MakeAction1(Type[] typeArguments) { return typeof(Action<>).MakeGenericType(typeArguments); }
+      static Type MakeAction4(Type[] typeArguments) { return typeof(Action<,,,>).MakeGenericType(typeArguments); }
       
       /// <summary>
       /// Each factory returns a new wrapper from its parameterless constructor. Where that
