@@ -11,7 +11,7 @@ using Wrap = IxdaRen.System.Net;
 
 public class IxdaRenTests
 {
-	static object Unwrap(object wrapper) { return ((IWrappedObject)wrapper).A(); }
+	static object Unwrap(object wrapper) { return ((IWrappedObject)wrapper).GetHandle(); }
 
 	[Fact]
 	public void IPAddressWrapsTheRuntimeAddress()
@@ -76,10 +76,10 @@ public class IxdaRenTests
 	{
 		var info = new SerializationInfo(typeof(object), new FormatterConverter());
 		var request = (Wrap.HttpWebRequest)Activator.CreateInstance(typeof(Wrap.HttpWebRequest), true);
-		((IWrappedObject)request).A(Net.WebRequest.Create("http://localhost/"));
+		((IWrappedObject)request).SetHandle(Net.WebRequest.Create("http://localhost/"));
 		Assert.Throws<PlatformNotSupportedException>(() => ((ISerializable)request).GetObjectData(info, new StreamingContext()));
 		var response = (Wrap.HttpWebResponse)Activator.CreateInstance(typeof(Wrap.HttpWebResponse), true);
-		((IWrappedObject)response).A(Activator.CreateInstance(typeof(Net.HttpWebResponse)));
+		((IWrappedObject)response).SetHandle(Activator.CreateInstance(typeof(Net.HttpWebResponse)));
 		Assert.Throws<PlatformNotSupportedException>(() => ((ISerializable)response).GetObjectData(info, new StreamingContext()));
 	}
 
@@ -126,7 +126,7 @@ public class IxdaRenTests
 	static T Wrapped<T>(object handle)
 	{
 		var wrapper = (T)Activator.CreateInstance(typeof(T), true);
-		((IWrappedObject)wrapper).A(handle);
+		((IWrappedObject)wrapper).SetHandle(handle);
 		return wrapper;
 	}
 

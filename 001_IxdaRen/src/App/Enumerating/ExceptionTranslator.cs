@@ -49,7 +49,7 @@ namespace App.Enumerating
 			{
 				var response = TypeFactory.MethodCache[582].Invoke(original, null);
 				var status = (WebExceptionStatus)(int)TypeFactory.MethodCache[583].Invoke(original, null);
-				var exception = new WebException(original.Message, null, status, new WebResponse { BJ = response });
+				var exception = new WebException(original.Message, null, status, new WebResponse { Handle = response });
 
 				exception.SetInnerException(original);
 				throw exception;

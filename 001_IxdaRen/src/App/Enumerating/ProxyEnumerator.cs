@@ -26,7 +26,7 @@ namespace App.Enumerating
                 // objects over the same native item. T must also implement IWrappedObject, or the
                 // cast below throws.
                 T instance = this.createInstance();
-                ((IWrappedObject)(object)instance).A(this.enumerator.Current);
+                ((IWrappedObject)instance).SetHandle(this.enumerator.Current);
                 return instance;
             }
         }

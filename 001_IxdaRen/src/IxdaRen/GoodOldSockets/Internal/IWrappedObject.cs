@@ -3,11 +3,11 @@ using System;
 namespace IxdaRen.GoodOldSockets.Internal
 {
 	/// <summary>
-	/// A wrapper over one runtime object: A(value) sets the wrapped object, A() reads it back.
+	/// A wrapper over one runtime object: SetHandle(value) sets the wrapped object, GetHandle() reads it back.
 	/// </summary>
 	public interface IWrappedObject
 	{
-		void A(Object value);
-		Object A();
+		void SetHandle(Object value);
+		Object GetHandle();
 	}
 }

@@ -26,7 +26,7 @@ namespace IxdaRen.System.Net
 			}
 		}
 		
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 	}
 }

@@ -15,10 +15,10 @@ namespace IxdaRen.System.Net
 		}
 		
 		/// <summary>
-		/// The wrapped object is kept in the inherited Bi field rather than a field of its own.
+		/// The wrapped object is kept in the inherited Handle field rather than a field of its own.
 		/// </summary>
-		void IWrappedObject.A(Object value) { Bi = value; }
-		Object IWrappedObject.A() { return Bi; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 
         /// <summary>
         /// Forwards to the wrapped request, so the serialized data comes from the runtime object,
@@ -31,7 +31,7 @@ namespace IxdaRen.System.Net
                                streamingContext, 
                            };
 			try {
-				TypeFactory.MethodCache[519].Invoke(Bi, args);
+				TypeFactory.MethodCache[519].Invoke(Handle, args);
 			}
 			catch (global::System.Reflection.TargetInvocationException e) {
 				var inner = e.InnerException;

@@ -22,12 +22,12 @@ namespace IxdaRen.System.Net
 		void global::System.Runtime.Serialization.ISerializable.GetObjectData(global::System.Runtime.Serialization.SerializationInfo info, global::System.Runtime.Serialization.StreamingContext context) { GetObjectData(info, context); }
 		
 		/// <summary>
-		/// Nothing is disposed while BJ is null, as for an instance from the internal constructor
+		/// Nothing is disposed while Handle is null, as for an instance from the internal constructor
 		/// that was never assigned.
 		/// </summary>
-		void IDisposable.Dispose() { if (BJ != null) ((IDisposable)BJ).Dispose(); }
-		void IWrappedObject.A(Object value) { BJ = value; }
-		Object IWrappedObject.A() { return BJ; }
+		void IDisposable.Dispose() { if (Handle != null) ((IDisposable)Handle).Dispose(); }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 
         protected override void GetObjectData(global::System.Runtime.Serialization.SerializationInfo serializationInfo, global::System.Runtime.Serialization.StreamingContext streamingContext)
         {
@@ -36,7 +36,7 @@ namespace IxdaRen.System.Net
                                streamingContext, 
                            };
 			try {
-				TypeFactory.MethodCache[432].Invoke(BJ, args);
+				TypeFactory.MethodCache[432].Invoke(Handle, args);
 			}
 			catch (global::System.Reflection.TargetInvocationException e) {
 				var inner = e.InnerException;

@@ -44,8 +44,8 @@ namespace IxdaRen.System.Net
 		public static readonly IPAddress IPv6Loopback = IPAddress.Parse("::1");
 		public static readonly IPAddress IPv6None = IPAddress.Parse("::");
 
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 
 		public IxdaRen.System.Net.Sockets.AddressFamily AddressFamily { get {
 			object[] args = null;
@@ -91,7 +91,7 @@ catch (Exception error) {
 		/// runtime object that holds an equal address.
 		/// </summary>
 		public override Boolean /* Boolean */ Equals(Object other) {
-			var unwrapped = other is IWrappedObject ? (other as IWrappedObject).A() : other;
+			var unwrapped = other is IWrappedObject ? (other as IWrappedObject).GetHandle() : other;
 			return Handle.Equals(unwrapped); }
 		/// <summary>
 		/// The hash follows the handle so that it agrees with Equals.

@@ -41,8 +41,8 @@ namespace IxdaRen.System.Net
 		public const Int32 /* Int32 */ MaxPort = 65535;
 		public const Int32 /* Int32 */ MinPort = 0;
 		
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 
 		public IPAddress Address { get {
 			object[] args = null;
@@ -86,7 +86,7 @@ namespace IxdaRen.System.Net
 		/// Equality and hash both defer to the handle, matching IPAddress.
 		/// </summary>
 		public override Boolean /* Boolean */ Equals(Object obj) {
-			var unwrapped = obj is IWrappedObject ? (obj as IWrappedObject).A() : obj;
+			var unwrapped = obj is IWrappedObject ? (obj as IWrappedObject).GetHandle() : obj;
 			return Handle.Equals(unwrapped); }
 		public override Int32 /* Int32 */ GetHashCode() { return Handle.GetHashCode(); }
 	}

@@ -28,7 +28,7 @@ namespace IxdaRen.System.Net
 		public WebExceptionStatus Status { get; private set; }
 		public WebResponse Response { get; private set; }
 
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 	}
 }

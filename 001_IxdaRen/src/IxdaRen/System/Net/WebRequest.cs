@@ -13,14 +13,14 @@ namespace IxdaRen.System.Net
 		/// <summary>
 		/// The wrapped object; subclasses keep theirs here too.
 		/// </summary>
-		internal Object Bi;
+		internal Object Handle;
 
 		internal WebRequest()
 		{
 		}
 
-		void IWrappedObject.A(Object value) { Bi = value; }
-		Object IWrappedObject.A() { return Bi; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 
 		/// <summary>
 		/// ISerializable callers reach the protected member, which subclasses override to forward

@@ -13,14 +13,14 @@ namespace IxdaRen.System.Net
 		/// <summary>
 		/// The wrapped object; subclasses keep theirs here too.
 		/// </summary>
-		internal Object BJ;
+		internal Object Handle;
 
 		internal WebResponse()
 		{
 		}
 
-		void IWrappedObject.A(Object value) { BJ = value; }
-		Object IWrappedObject.A() { return BJ; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 
 		/// <summary>
 		/// ISerializable callers reach the protected member, which subclasses override to forward

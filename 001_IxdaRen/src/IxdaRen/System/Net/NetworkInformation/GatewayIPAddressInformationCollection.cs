@@ -36,8 +36,8 @@ namespace IxdaRen.System.Net.NetworkInformation
 			return new ProxyEnumerator<GatewayIPAddressInformation>(enumr);
 		}
 
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 
 		/// <summary>
 		/// Read from the runtime collection on every access. Nothing is cached here.

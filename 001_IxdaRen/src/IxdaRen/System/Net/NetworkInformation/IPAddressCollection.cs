@@ -35,8 +35,8 @@ namespace IxdaRen.System.Net.NetworkInformation
 			return new ProxyEnumerator<IPAddress>(enumr);
 		}
 
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 
 		/// <summary>
 		/// Each access queries the runtime collection again.

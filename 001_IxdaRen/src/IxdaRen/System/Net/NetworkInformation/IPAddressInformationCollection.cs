@@ -15,7 +15,7 @@ namespace IxdaRen.System.Net.NetworkInformation
 		{
 		}
 
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 	}
 }

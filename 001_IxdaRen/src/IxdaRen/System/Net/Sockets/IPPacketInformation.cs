@@ -11,7 +11,7 @@ namespace IxdaRen.System.Net.Sockets
 	{
 		internal Object Handle;
 
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 	}
 }

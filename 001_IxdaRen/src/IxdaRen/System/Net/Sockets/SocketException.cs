@@ -26,7 +26,7 @@ namespace IxdaRen.System.Net.Sockets
 
 		public Int32 /* Int32 */ ErrorCode { get; private set; }
 
-		void IWrappedObject.A(Object value) { Handle = value; }
-		Object IWrappedObject.A() { return Handle; }
+		void IWrappedObject.SetHandle(Object value) { Handle = value; }
+		Object IWrappedObject.GetHandle() { return Handle; }
 	}
 }
