@@ -1,6 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
 public class Basics : MonoBehaviour
@@ -12,13 +10,13 @@ public class Basics : MonoBehaviour
 	private void Start()
 	{
 		// No tween recycling, safe mode on, only errors logged.
-		DOTween.Init(new bool?(false), new bool?(true), new LogBehaviour?(LogBehaviour.ErrorsOnly));
+		DOTween.Init(false, true, LogBehaviour.ErrorsOnly);
 		// Both cubes move by (-2, 2, 0) from their start and back, forever; cubeB does the same
 		// through the generic To.
-		this.cubeA.DOMove(new Vector3(-2f, 2f, 0f), 1f, false).SetRelative<Tweener>().SetLoops(-1, LoopType.Yoyo);
+		this.cubeA.DOMove(new Vector3(-2f, 2f, 0f), 1f, false).SetRelative().SetLoops(-1, LoopType.Yoyo);
 		DOTween.To(() => this.cubeB.position, delegate(Vector3 x)
 		{
 			this.cubeB.position = x;
-		}, new Vector3(-2f, 2f, 0f), 1f).SetRelative<TweenerCore<Vector3, Vector3, VectorOptions>>().SetLoops(-1, LoopType.Yoyo);
+		}, new Vector3(-2f, 2f, 0f), 1f).SetRelative().SetLoops(-1, LoopType.Yoyo);
 	}
 }

@@ -10,13 +10,10 @@ public class Bridge
 
 	public static void Init()
 	{
-		Bridge.ajo = new AndroidJavaObject("com.velvelix.unitynative.Bridge", new object[0]);
+		Bridge.ajo = new AndroidJavaObject("com.velvelix.unitynative.Bridge");
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		Bridge.ajo.Call("Initialize", new object[]
-		{
-			currentActivity
-		});
+		Bridge.ajo.Call("Initialize", currentActivity);
 	}
 
 	/// <summary>
@@ -25,26 +22,26 @@ public class Bridge
 	/// </summary>
 	public static string getPackageName()
 	{
-		return Bridge.ajo.Call<string>("GetPackageName", new object[0]);
+		return Bridge.ajo.Call<string>("GetPackageName");
 	}
 
 	public static bool isRunning()
 	{
-		return Bridge.ajo.Call<bool>("isMyServiceRunning", new object[0]);
+		return Bridge.ajo.Call<bool>("isMyServiceRunning");
 	}
 
 	public static int getInt()
 	{
-		return Bridge.ajo.Call<int>("GetInt", new object[0]);
+		return Bridge.ajo.Call<int>("GetInt");
 	}
 
 	public static int openKliks()
 	{
-		return Bridge.ajo.Call<int>("LaunchKliks", new object[0]);
+		return Bridge.ajo.Call<int>("LaunchKliks");
 	}
 
 	public static int openProtectors()
 	{
-		return Bridge.ajo.Call<int>("LaunchProtectors", new object[0]);
+		return Bridge.ajo.Call<int>("LaunchProtectors");
 	}
 }

@@ -195,11 +195,7 @@ public class ChatSystem : MonoBehaviour
 		{
 			if (!this.chatKeyboard.wasCanceled && this.chatKeyboard.text.Trim() != string.Empty)
 			{
-				this.mGame.lNet.RPC("AddBubble", Light.Mode.All, new object[]
-				{
-					this.mGame.mId,
-					this.chatKeyboard.text
-				});
+				this.mGame.lNet.RPC("AddBubble", Light.Mode.All, this.mGame.mId, this.chatKeyboard.text);
 			}
 			this.chatKeyboard = null;
 		}
